@@ -52,6 +52,7 @@ public class UIManager : MonoBehaviour
     }
     public void endGame()
     {
+        updateTexts();
         mainMenuPanel.SetActive(false);
         endMenuPanel.SetActive(true);
         inGamePanel.SetActive(false);
