@@ -1,7 +1,6 @@
 // Stand-in for the game engine's player: a headless, deterministic frame loop with a fixed frame of
 // 0.02 s and simple 2D physics. It is not the engine; it holds one scene at a time, and the start
 // (example/) drives it with NewScene, Step and the mouse calls on Input.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
