@@ -24,9 +24,9 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        object value = field.GetValue(pair.Key);
                         if (!field.IsNotSerialized)
                         {
+                            object value = field.GetValue(pair.Key);
                             field.SetValue(pair.Value, value != null && copies.ContainsKey(value) ? copies[value] : value);
                         }
                     }
