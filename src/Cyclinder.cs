@@ -19,6 +19,12 @@ public class Cyclinder : MonoBehaviour
         cyclinderMaterial = _boxCollider2D.GetComponent<MeshRenderer>().material;
         childMaterial = childToScale.GetComponent<MeshRenderer>().material;
     }
+    private void OnDestroy()
+    {
+        // The material copies made in Awake are not freed with the platform, so they are destroyed here.
+        Destroy(cyclinderMaterial);
+        Destroy(childMaterial);
+    }
     public void init(bool isFirst,bool hasGold,bool shouldMove)
     {      
         // Only the first platform is solid from the start; the others turn on their bottom

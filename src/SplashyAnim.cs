@@ -24,8 +24,9 @@ public class SplashyAnim : MonoBehaviour
     public void Play(Vector3 pos, Color _color, Transform _parent)
     {
         CancelInvoke();
-        // Any earlier timers are cancelled first, so a reused splash is not hidden early by its
-        // previous play.
+        mat.DOKill();
+        // Any earlier timers and fade are cancelled first, so a reused splash is not hidden or faded
+        // early by its previous play.
         Invoke("Unvisible", 1.5f);
         Invoke("MakeTransparent", 0.5f);
         _transform.localScale = Vector3.zero;

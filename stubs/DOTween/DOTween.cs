@@ -11,7 +11,7 @@ namespace DG.Tweening
 
     public class Tween
     {
-        internal Transform target;
+        internal object target;
         internal float duration, elapsed;
         internal Action<float> apply;
         internal TweenCallback onComplete;
@@ -49,13 +49,21 @@ namespace DG.Tweening
         public static Tween DOColor(this Material target, Color endValue, float duration)
         {
             Color from = target.color;
-            return TweenRunner.Add(null, duration, share => target.color = new Color(Lerp(from.r, endValue.r, share), Lerp(from.g, endValue.g, share), Lerp(from.b, endValue.b, share), Lerp(from.a, endValue.a, share)));
+            return TweenRunner.Add(target, duration, share => target.color = new Color(Lerp(from.r, endValue.r, share), Lerp(from.g, endValue.g, share), Lerp(from.b, endValue.b, share), Lerp(from.a, endValue.a, share)));
         }
 
         /// <summary>
         /// Stops every tween of this transform; nothing here resumes them.
         /// </summary>
         public static void DOPause(this Transform target)
+        {
+            TweenRunner.current?.tweens.RemoveAll(tween => tween.target == target);
+        }
+
+        /// <summary>
+        /// Stops every tween of this material where it stands.
+        /// </summary>
+        public static void DOKill(this Material target)
         {
             TweenRunner.current?.tweens.RemoveAll(tween => tween.target == target);
         }
@@ -71,7 +79,7 @@ namespace DG.Tweening
         internal static TweenRunner current;
         internal List<Tween> tweens = new List<Tween>();
 
-        internal static Tween Add(Transform target, float duration, Action<float> apply)
+        internal static Tween Add(object target, float duration, Action<float> apply)
         {
             if (current == null || current.gameObject.destroyed)
             {
@@ -86,7 +94,7 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToList())
             {
-                if (tween.target != null && tween.target.gameObject.destroyed)
+                if (tween.target is Transform transform && transform.gameObject.destroyed)
                 {
                     tweens.Remove(tween);
                 }

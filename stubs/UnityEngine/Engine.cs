@@ -71,6 +71,7 @@ namespace UnityEngine
         {
             obj.destroyed = true;
             objects.Remove(obj);
+            obj.components.OfType<MonoBehaviour>().Where(script => script.awoken).ToList().ForEach(script => Send(script, "OnDestroy"));
             obj.transform.children.ForEach(child => Remove(child.gameObject));
         }
 

@@ -64,11 +64,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The object leaves the scene at the end of the frame.
+        /// A game object leaves the scene at the end of the frame; a material holds nothing to free here.
         /// </summary>
-        public static void Destroy(GameObject obj)
+        public static void Destroy(Object obj)
         {
-            Engine.destroying.Add(obj);
+            if (obj is GameObject gameObject)
+            {
+                Engine.destroying.Add(gameObject);
+            }
         }
     }
 
