@@ -20,7 +20,7 @@ public class ReklamKontrol : MonoBehaviour {
     void Start () {
         HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
         timeCheckStart(reklamIcinBaslangicGecikmeSuresi);
-        HZIncentivizedAd.AdDisplayListener listener =
+        HZIncentivizedAd.AdDisplayListener incentivizedListener =
             delegate (string adState, string adTag) {
                 // Only a completed view grants the reward; other states are ignored.
                 if (adState.Equals("incentivized_result_complete"))
@@ -30,12 +30,12 @@ public class ReklamKontrol : MonoBehaviour {
                 }
             };
 
-        HZInterstitialAd.AdDisplayListener listener2 =
+        HZInterstitialAd.AdDisplayListener interstitialListener =
        delegate (string adState, string adTag) {
        };
 
-        HZIncentivizedAd.SetDisplayListener(listener);
-        HZInterstitialAd.SetDisplayListener(listener2);  
+        HZIncentivizedAd.SetDisplayListener(incentivizedListener);
+        HZInterstitialAd.SetDisplayListener(interstitialListener);  
         fetchIncentivizedAd();
         HZBannerShowOptions showOptions = new HZBannerShowOptions();
         // This can be a different position ("top", "left", "right") or even a custom banner size ("468x60")
