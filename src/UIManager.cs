@@ -17,7 +17,7 @@ public class UIManager : MonoBehaviour
     int splashAnimIndex;
     public List<ParticleSystem> particles;
     int splashParticleIndex;
-    ParticleSystem temp;
+    ParticleSystem splashParticle;
     public GameObject secondChancePanel;
     public Image toFillImage;
     bool ikinciSansiKullandi;
@@ -109,11 +109,11 @@ public class UIManager : MonoBehaviour
     public void PlaySplashParticle(Vector3 pos, Color color)
     {
         // Particles are reused in the same ring way as the splashes.
-        temp = particles[splashParticleIndex % particles.Count];
-        var mainModule = temp.main;
-        temp.transform.position = pos;
+        splashParticle = particles[splashParticleIndex % particles.Count];
+        var mainModule = splashParticle.main;
+        splashParticle.transform.position = pos;
         mainModule.startColor = color;
-        temp.Play();
+        splashParticle.Play();
         splashParticleIndex++;
     }
 
